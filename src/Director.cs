@@ -19,24 +19,6 @@ public interface IAction
     void Continue();
 }
 
-public static class IActionExtension
-{
-    /// <summary>
-    /// Runs the action once per frame with that frame's delta until it reports done. The first call
-    /// happens in the frame the coroutine starts.
-    /// </summary>
-    public static IEnumerator Execute(this IAction self,Action cb)
-    {
-        while (!self.Execute(Time.deltaTime))
-        {
-            yield return null;
-        }
-        // cb runs before Dispose.
-        cb();
-        self.Dispose();
-    }
-}
-
 #endregion
 
 #region 动作

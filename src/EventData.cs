@@ -1,5 +1,4 @@
 using UnityEngine;
-using QGame;
 using System.Collections.Generic;
 
     /// <summary>

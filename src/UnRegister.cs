@@ -1,6 +1,22 @@
 using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// 注销接口
+/// </summary>
+public interface IUnRegister
+{
+    void UnRegister();
+}
+
+/// <summary>
+/// 注销列表接口
+/// </summary>
+public interface IUnRegisterList
+{
+    List<IUnRegister> UnregisterList { get; }
+}
+
 public static class IUnRegisterListExtension
 {
     /// <summary>

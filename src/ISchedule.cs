@@ -1,0 +1,8 @@
+/// <summary>
+/// 调度接口
+/// </summary>
+public interface ISchedule
+{
+    int Invoke(action pAction, float pDelay);
+    void CancelInvoke(int pTaskID);
+}

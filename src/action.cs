@@ -1,0 +1,4 @@
+/// <summary>
+/// Callback without arguments, run by QSchedule tasks and the Invoke extensions.
+/// </summary>
+public delegate void action();
