@@ -30,6 +30,7 @@ public class Dialog : MonoBehaviour
         if (e.StartDescribe[0] != 0)
         {
             Debug.Log("有对话");
+            desc = TextsModel.Instance.GetDataById(e.StartDescribe[0]).CN;
             MainFSM.Instance.Excute<EventType.DialogOver>(new EventType.DialogOver(e.Reward[0]));
             TypeEventSystem.Global.Send(new EventType.TipsEvent(rewardTypeStr + e.Reward[0], e.RewardType[0]));
         }         

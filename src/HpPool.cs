@@ -45,6 +45,7 @@ public class HpPool : MonoBehaviour, IMonoSingleton
     {
         // Resetting before enqueueing keeps every queued instance hidden and at its default
         // position.
+        hp.transform.SetParent(transform);
         hp.ResetHp();       //重设HP对象
         hpPool.Enqueue(hp); //重新放回池里
     }

@@ -198,6 +198,8 @@ public class MainView : BaseView
         GetNode("mask").GetComponent<Button>().onClick.AddListener(() =>
         {
             TypeEventSystem.Global.UnRegisterAll();
+            QSingleton<PlayerController>.Dispose();
+            QSingleton<CardsModel>.Dispose();
             SceneManager.LoadScene("LoginView");
         });
         GetNode("GM_btn").GetComponent<Button>().onClick.AddListener(() =>

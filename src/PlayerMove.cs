@@ -80,7 +80,6 @@ public class PlayerMove : MonoBehaviour
                 if (EventsModel.Instance.GetDataById(eventId).IsStay && lastId != eventId)
                 {
                     lastId = eventId;
-                    dice = 0;
                     PlayerController.Instance.isTrigger = true;
                     player.state.SetAnimation(0, "skin01_idle", true);
                     this.Continue(-1);

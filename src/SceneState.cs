@@ -90,7 +90,7 @@ public class SceneState : BaseState
     private void CardFunc(int index, int select, int selectType)
     {
 
-        CardData cardData = CardsModel.Instance.GetDataById(select);
+        CardData cardData = CardsModel.Instance.GetCardById(select);
         
         Debug.Log(cardData.Type+"卡牌类型");
 

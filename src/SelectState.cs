@@ -54,7 +54,7 @@ public class SelectState : BaseState
         //卡牌事件
         if(selectType == 5)
         {
-            CardData card = CardsModel.Instance.GetDataById(selectNum);
+            CardData card = CardsModel.Instance.GetCardById(selectNum);
             if (card.Count > 0)
             {
                 card.Count -= 1;

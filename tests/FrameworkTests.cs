@@ -101,4 +101,174 @@ public class FrameworkTests
         Assert.Equal(14, calls);
         Assert.Equal("EventType.ClickDice", GenericUtil.GetTypeName<EventType.ClickDice>());
     }
+    // Job 21
+    [Fact]
+    public void DirectorPlaysOneSequenceAtATime()
+    {
+        Engine.Start("LoginView");
+        new GameObject("director").AddComponent<Director>();
+        var log = new List<string>();
+        var seq = new QSequence().Then(() => log.Add("then")).Wait(() => log.Add("wait"), 0.1f)
+            .WaitOrNot(false, () => log.Add("skipped")).ThenOrNot(false, () => log.Add("skipped"))
+            .ThenOrNot(true, () => log.Add("or")).WaitOrNot(true, () => log.Add("end"));
+        seq.Play();
+        Assert.Throws<Exception>(() => new QSequence().Play());
+        Engine.Wait(0.2f);
+        Assert.Equal(new[] { "then", "wait" }, log);
+        Director.Instance.ContinueSequence(-1);
+        Engine.Step();
+        Assert.Equal(new[] { "then", "wait", "or", "end" }, log);
+        Engine.Step();
+        Assert.True(seq.Disposed);
+        new QSequence().Then(() => log.Add("next")).Play();
+        Assert.Equal("next", log.Last());
+    }
+
+    // Job 22
+    [Fact]
+    public void ScheduleRunsTasksInFixedSteps()
+    {
+        Engine.Start("LoginView");
+        Schedule schedule = new GameObject("schedule").AddComponent<Schedule>();
+        var log = new List<string>();
+        schedule.Invoke(() => log.Add("a"), 0.1f);
+        schedule.Invoke(() => log.Add("b"), 0.1f);
+        int cancelled = schedule.Invoke(() => log.Add("cancelled"), 0.1f);
+        schedule.Invoke(() => log.Add("later"), 0.2f);
+        schedule.CancelInvoke(cancelled);
+        Engine.Step(); Engine.Step(); Engine.Step();
+        Assert.Empty(log);
+        Engine.Step();
+        Assert.Equal(new[] { "b", "a" }, log);
+        Engine.Wait(0.2f);
+        Assert.Equal(new[] { "b", "a", "later" }, log);
+        schedule.CancelInvoke(cancelled);
+        Assert.Contains(Engine.Logs, l => l.Contains("不存在 ID" + cancelled));
+    }
+
+    // Job 23
+    private class TestFSM : QGameFSM
+    {
+        protected override Type DefaultState => typeof(Idle);
+        protected override BaseView DefaultView => null;
+    }
+
+    public class Idle : BaseState
+    {
+        public static List<string> Log = new List<string>();
+        public override void Start(object[] param = null)
+        {
+            Log.Add("idle " + (param == null ? "-" : string.Join(",", param)));
+            Bind<EventType.ClickDice>(e => Log.Add("first " + TransferTo<Moving>(3) + " " + TransferTo<Idle>()));
+            Log.Add("bound twice " + Bind<EventType.ClickDice>(e => { }));
+        }
+    }
+
+    public class Moving : BaseState
+    {
+        public override void Start(object[] param = null)
+        {
+            Idle.Log.Add("moving " + param[0]);
+            Bind<EventType.ClickAtk>(e =>
+            {
+                TransferTo<Moving>();
+                TransferToOverride<Idle>("override");
+            });
+        }
+    }
+
+    [Fact]
+    public void StateMachineTransfersOnItsNextUpdate()
+    {
+        Engine.Start("LoginView");
+        Idle.Log.Clear();
+        TestFSM fsm = new GameObject("fsm").AddComponent<TestFSM>();
+        Engine.Step();
+        Assert.True(fsm.Excute(new EventType.ClickDice()));
+        Assert.False(fsm.Excute(new EventType.ClickDice()));
+        Assert.False(fsm.Excute(new EventType.ClickAtk()));
+        Engine.Step();
+        Assert.True(fsm.Excute(new EventType.ClickAtk()));
+        Engine.Step();
+        Assert.Equal(new[] { "idle -", "bound twice False", "first True False", "moving 3", "idle override", "bound twice False" }, Idle.Log);
+    }
+
+    // Job 24
+    [Fact]
+    public void SingletonsAreMadeOnceAndFoundAgainAfterAReload()
+    {
+        Assert.Same(B.Instance, B.Instance);
+        B first = B.Instance;
+        QSingleton<B>.Dispose();
+        Assert.NotSame(first, B.Instance);
+
+        Engine.Start("LoginView");
+        A a = new GameObject("a").AddComponent<A>();
+        Assert.Same(a, A.Instance);
+
+        Counted.Awakes = 0;
+        GameObject camera = GameObject.Find("Main Camera");
+        camera.AddComponent<CountingIniter>();
+        camera.AddComponent<CountingIniter>();
+        Assert.Equal(1, Counted.Awakes);
+        Assert.NotNull(camera.GetComponent<Counted>());
+
+        Engine.Start("MainView");
+        Director director = Director.Instance;
+        UnityEngine.SceneManagement.SceneManager.LoadScene("MainView");
+        Engine.Step();
+        Assert.True(director == null);
+        Assert.NotNull(Director.Instance);
+        Assert.NotSame(director, Director.Instance);
+        Assert.Throws<Exception>(() => A.Instance);
+    }
+
+    public class Counted : MonoBehaviour
+    {
+        public static int Awakes;
+        private void Awake() => Awakes++;
+    }
+
+    private class CountingIniter : BaseIniter
+    {
+        public Counted counted;
+    }
+
+    // Job 26
+    private class Receiver : BaseManager
+    {
+        public List<int> Got = new List<int>();
+        public override int ID => 100;
+        public override void Init() => EnumEventSystem.Global.RegisterManager(ID, this);
+        public override void End() => EnumEventSystem.Global.UnRegisterManager(ID);
+        protected override void ProcessMsg(int eventId, QMsg msg) => Got.Add(eventId);
+    }
+
+    private class Sender : BaseManager
+    {
+        public override int ID => 1;
+        public override void Init() { }
+        public override void End() { }
+    }
+
+    [Fact]
+    public void ManagersRouteMessagesByDestination()
+    {
+        Engine.Start("LoginView");
+        var go = new GameObject("managers");
+        Receiver receiver = go.AddComponent<Receiver>();
+        Sender sender = go.AddComponent<Sender>();
+        Engine.Step();
+        var msg = new ExampleMsg();
+        sender.Send(msg);
+        Assert.Equal(new[] { 1 }, receiver.Got);
+        Assert.True(msg.Processed);
+        receiver.Send(new ExampleMsg());
+        Assert.Equal(2, receiver.Got.Count);
+        UnityEngine.Object.Destroy(go);
+        Engine.Step();
+        var lost = new ExampleMsg();
+        sender.Send(lost);
+        Assert.False(lost.Processed);
+    }
 }

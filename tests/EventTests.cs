@@ -1,0 +1,194 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Jobs 13 to 16: select event, scene event, card battle, tap attack.</summary>
+public class EventTests
+{
+    const string Sel = "Main Camera/Canvas/GameObject/node_select/";
+    const string Scn = "Canvas_2/node_scene/";
+
+    /// <summary>Steps frames until the condition holds (at most the given seconds of game time).</summary>
+    static void Until(Func<bool> done, float seconds = 30)
+    {
+        for (int i = 0; i < seconds / Time.deltaTime && !done(); i++) Engine.Step();
+        Assert.True(done());
+    }
+
+    static void Idle() => Until(() => Play.Shown("btn_dice"));
+
+    static string Line(int id) => TextsModel.Instance.GetDataById(id).CN;
+
+    static string Tip(string under) => Play.Text(under + "/pfb_tips(Clone)/txt_tips");
+
+    /// <summary>From 10001: roll 1 (RP card 10001), roll 1 (select option 0: card 10012 owned), roll 1 (scene option 1: the duel).</summary>
+    static void Duel()
+    {
+        Play.Roll(1);
+        Idle();
+        Play.Roll(1);
+        Until(() => Play.Shown(Sel + "btn_left"));
+        Play.Click(Sel + "btn_left");
+        Idle();
+        Play.Roll(1);
+        Until(() => Play.Shown(Scn + "node_card/card_1"));
+        Play.Click(Scn + "node_card/card_1");
+    }
+
+    // Job 13
+    [Fact]
+    public void SelectEventPaysStatAndRewards()
+    {
+        Play.Board();
+        Play.Roll(2);
+        Until(() => Play.Shown(Sel + "btn_right"));
+        Assert.Equal(Line(30102), Play.Text(Sel + "node_desc/txt_desc"));
+        Assert.Equal(Line(30104), Play.Text(Sel + "btn_right/Text"));
+        Play.Click(Sel + "btn_right");
+        Assert.Equal(new[] { 0, 6, 5, 50, 3 }, Play.Stats);
+        Until(() => Play.Text(Sel + "node_owner/txt_owner") == Line(30108));
+        Until(() => Play.Text(Sel + "node_desc/txt_desc") == Line(30109));
+        Until(() => Play.Shown("Canvas/pfb_tips(Clone)"));
+        Assert.Equal("+1", Tip("Canvas"));
+        Assert.Null(Play.Node("node_select"));
+        Idle();
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void SelectEventRefusesWhatCantBePaidAndPaysCards()
+    {
+        Play.Board();
+        Play.Roll(2);
+        Until(() => Play.Shown(Sel + "btn_down"));
+        Play.Click(Sel + "btn_down");
+        Engine.Step();
+        Assert.Equal("不足", Tip("Canvas"));
+        Assert.Equal(new[] { 0, 5, 5, 100, 3 }, Play.Stats);
+        Assert.Empty(PlayerController.Instance.CardsProperty);
+        Assert.True(Play.Shown(Sel + "btn_left"));
+
+        Play.Click(Sel + "btn_left");
+        Assert.Equal(999998, CardsModel.Instance.GetCardById(99999).Count);
+        Assert.Equal(new object[] { 10012 }, PlayerController.Instance.CardsProperty.ToArray());
+        Assert.Equal(10012, PlayerController.Instance.CurSkId);
+        Idle();
+        Assert.NotNull(Play.Node("scrollview_card/Viewport/Content/card_10012"));
+        Play.NoErrors();
+    }
+
+    // Job 14
+    [Fact]
+    public void SceneEventPaysStatAndCloses()
+    {
+        Play.Board();
+        Play.Roll(3);
+        Until(() => Play.Shown(Scn + "node_card/card_0"));
+        Assert.Equal(Line(30202), Play.Text(Scn + "node_npc_dialog/txt_npc"));
+        Assert.Equal(Line(30203), Play.Text(Scn + "node_card/card_0/Text"));
+        Assert.Equal("3", Play.Text(Scn + "node_cost/txt_cost"));
+        Play.Click(Scn + "node_card/card_0");
+        Until(() => Play.Text(Scn + "node_player_dialog/txt_player") == Line(30206));
+        Until(() => Play.Text(Scn + "node_npc_dialog/txt_npc") == Line(30207));
+        Until(() => Play.Node("node_scene") == null);
+        Assert.Equal(new[] { 0, 5, 5, 130, 3 }, Play.Stats);
+        Assert.Equal("+30", Tip("Canvas"));
+        Idle();
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void SceneEventRefusesWhatCantBePaid()
+    {
+        Play.Board();
+        Play.Roll(3);
+        Until(() => Play.Shown(Scn + "node_card/card_2"));
+        foreach (string card in new[] { "card_1", "card_2" })
+        {
+            Play.Click(Scn + "node_card/" + card);
+            Engine.Step();
+            Assert.Equal("不足", Tip("Canvas_2"));
+        }
+        Engine.Wait(3);
+        Assert.Equal(new[] { 0, 5, 5, 100, 3 }, Play.Stats);
+        Assert.True(Play.Shown(Scn + "node_card/card_0"));
+        Assert.False(Play.Shown(Scn + "txt_battle_countdown"));
+        Assert.False(Play.Shown("btn_dice"));
+        Play.NoErrors();
+    }
+
+    // Job 15
+    [Fact]
+    public void CardDuelPaysRpCardPlaysRoundsAndLoserTakesFirstBranch()
+    {
+        Play.Board();
+        Duel();
+        Assert.Equal(0, CardsModel.Instance.GetCardById(10001).Count);
+        var counts = new List<string>();
+        Until(() =>
+        {
+            if (Play.Shown(Scn + "txt_battle_countdown") && !counts.Contains(Play.Text(Scn + "txt_battle_countdown")))
+                counts.Add(Play.Text(Scn + "txt_battle_countdown"));
+            return Play.Shown(Scn + "click_range");
+        });
+        Assert.Equal(new[] { "3", "2", "1" }, counts);
+        Assert.Null(Play.Node("scrollview_card/Viewport/Content/card_10001"));
+        const string hand = Scn + "scrollview_card/Viewport/Content";
+        for (int round = 1; round <= 8; round++)
+        {
+            Assert.Equal(round.ToString(), Play.Text(Scn + "txt_roundNum"));
+            Assert.Equal(1, Play.Node(hand).transform.childCount);
+            Play.Click(hand + "/node_card10012");
+            Engine.Step();
+        }
+        // The one owned card (paper, value 1) can't outscore eight cards of the enemy deck.
+        Assert.True(int.Parse(Play.Text(Scn + "txt_playerIntegral")) < int.Parse(Play.Text(Scn + "txt_enemyIntegral")));
+        Assert.Equal(0, PlayerController.Instance.forceSelecting);
+        Until(() => Play.Node("node_scene") == null);
+        Idle();
+        Play.Roll(1);
+        Idle();
+        Assert.Equal(10005, Play.GridIndex);
+        Play.NoErrors();
+    }
+
+    // Job 16
+    [Fact]
+    public void TapAttackShowsDamageComboAndHpBar()
+    {
+        Play.Board();
+        Duel();
+        Tap();
+        Assert.Equal("1", Play.Text(Scn + "txt_combo"));
+        Assert.True(Play.Node(Scn + "enemy_hp").GetComponent<HpCom>().size < 1);
+        Engine.Wait(1.6f);
+        Assert.False(Play.Shown(Scn + "node_hp/pfb_hp(Clone)"));
+        Play.NoErrors();
+    }
+
+    static void Tap()
+    {
+        Until(() => Play.Shown(Scn + "click_range"));
+        Play.Click(Scn + "click_range");
+        string hp = Scn + "node_hp/pfb_hp(Clone)/";
+        Assert.Equal(Play.Shown(hp + "txtCrit") ? "-7" : "-5", Play.Text(hp + "txtHurt"));
+    }
+
+    [Fact]
+    public void PooledDamageNumberOutlivesTheDuelScene()
+    {
+        Play.Board();
+        Duel();
+        Tap();
+        Until(() => Play.Node("node_scene") == null); // the enemy's HP starts at 0: the first tap ends the duel
+        Idle();
+        Play.Roll(3); // fork 10004 -> 10008 -> 10009 -> 10010 (stay)
+        Idle();
+        Play.Roll(4); // round to 10001
+        Idle();
+        Duel();
+        Tap();
+        Play.NoErrors();
+    }
+}
