@@ -153,6 +153,38 @@ public class EventTests
         Play.NoErrors();
     }
 
+    [Fact]
+    public void CardDuelWinnerTakesSecondBranch()
+    {
+        Play.Board();
+        Play.Click("node_card_2");
+        Play.Click("node_card_2"); // five lives pay scene option 2, which gives the strong card 10013
+        Play.Roll(1);
+        Idle();
+        Play.Roll(2);
+        Until(() => Play.Shown(Scn + "node_card/card_2"));
+        Play.Click(Scn + "node_card/card_2");
+        Idle();
+        Play.Roll(6); // second branch, halt at the stay cell, on to 10013
+        Idle();
+        Play.Roll(4);
+        Until(() => Play.Shown(Scn + "node_card/card_1"));
+        Play.Click(Scn + "node_card/card_1");
+        Until(() => Play.Shown(Scn + "click_range"));
+        for (int round = 1; round <= 8; round++)
+        {
+            Play.Click(Scn + "scrollview_card/Viewport/Content/node_card10013");
+            Engine.Step();
+        }
+        Assert.True(int.Parse(Play.Text(Scn + "txt_playerIntegral")) > int.Parse(Play.Text(Scn + "txt_enemyIntegral")));
+        Assert.Equal(1, PlayerController.Instance.forceSelecting);
+        Idle();
+        Play.Roll(1);
+        Idle();
+        Assert.Equal(10008, Play.GridIndex);
+        Play.NoErrors();
+    }
+
     // Job 16
     [Fact]
     public void TapAttackShowsDamageComboAndHpBar()

@@ -61,14 +61,13 @@ namespace ByteDance.Union
 /// </summary>
 public static class LGSDKCore
 {
-    public const int NoNativeSdkErrorCode = -1;
-    public const string NoNativeSdkMessage = "LightGameSDK stand-in: there is no native SDK here";
+    private const string NoNativeSdkMessage = "LightGameSDK stand-in: there is no native SDK here";
 
     public static LGAppLogService AppLogService => Singeton<LGAppLogService>.Instance;
 
     /// <summary>Always fails at once through fail(-1, message): there is no native SDK here.</summary>
     public static void Init(Action<LGInitSuccessInfo> success, Action<int, string> fail)
     {
-        fail?.Invoke(NoNativeSdkErrorCode, NoNativeSdkMessage);
+        fail?.Invoke(-1, NoNativeSdkMessage);
     }
 }

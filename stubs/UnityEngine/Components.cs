@@ -7,7 +7,7 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-    public class Camera : MonoBehaviour
+    public class Camera : Component
     {
         public float orthographicSize = 5;
 
@@ -23,7 +23,7 @@ namespace UnityEngine
         }
     }
 
-    public class AudioSource : Behaviour
+    public class AudioSource : Component
     {
         public bool isPlaying;
 
@@ -34,12 +34,12 @@ namespace UnityEngine
         }
     }
 
-    public class Grid : Behaviour
+    public class Grid : Component
     {
         public Vector3 cellSize = Vector3.one;
     }
 
-    public class SpriteRenderer : Behaviour
+    public class SpriteRenderer : Component
     {
         public Sprite sprite;
     }
@@ -61,8 +61,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Engine.Write("", message);
-
-        public static void LogWarning(object message) => Engine.Write("[Warning] ", message);
 
         public static void LogError(object message) => Engine.Write("[Error] ", message, true);
 
@@ -110,5 +108,5 @@ namespace UnityEngine.Scripting
 
 namespace UnityEngine.Video
 {
-    public class VideoPlayer : Behaviour { }
+    public class VideoPlayer : Component { }
 }

@@ -120,7 +120,7 @@ namespace UnityEngine
         public static void Step()
         {
             Time.time += Time.deltaTime;
-            MonoBehaviour[] live = Behaviours.Where(b => b && b.m_Awoken && b.enabled && b.gameObject.activeInHierarchy).ToArray();
+            MonoBehaviour[] live = Behaviours.Where(b => b && b.m_Awoken && b.gameObject.activeInHierarchy).ToArray();
             foreach (MonoBehaviour b in live)
             {
                 if (!b.m_Started && b)

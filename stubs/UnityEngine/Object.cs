@@ -33,8 +33,6 @@ namespace UnityEngine
 
         public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
 
-        public override string ToString() => name + " (" + GetType().Name + ")";
-
         public static GameObject Instantiate(GameObject original) => Engine.Clone(original);
 
         public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
@@ -163,14 +161,7 @@ namespace UnityEngine
         public Component GetComponent(string type) => m_GameObject.GetComponent(type);
     }
 
-    public class Behaviour : Component
-    {
-        [SerializeField] private bool m_Enabled = true;
-
-        public bool enabled { get => m_Enabled; set => m_Enabled = value; }
-    }
-
-    public class MonoBehaviour : Behaviour
+    public class MonoBehaviour : Component
     {
         internal bool m_Awoken;
         internal bool m_Started;
