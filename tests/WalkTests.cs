@@ -146,13 +146,13 @@ public class WalkTests
     public void GameOverLeadsBackToLoginAndAFreshSecondGame()
     {
         Play.Board();
-        Play.Roll(1);
+        Play.Roll(6);
         StepUntil(() => Play.Shown("btn_dice"));
-        Play.Stats[4] = -1;
+        Assert.Equal(-1, Play.Stats[4]);
         Play.Click("btn_dice");
         Assert.True(Play.Shown("mask"));
         Assert.Equal("生命过低，锤锤死亡", Play.Text("txt_end_describe"));
-        Assert.Equal(10002, Play.GridIndex);
+        Assert.Equal(10007, Play.GridIndex);
         Play.Click("mask");
         Assert.Empty(TypeEventSystem.Global.UnregisterList);
         Engine.Wait(0.1f);
