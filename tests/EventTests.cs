@@ -9,14 +9,7 @@ public class EventTests
     const string Sel = "Main Camera/Canvas/GameObject/node_select/";
     const string Scn = "Canvas_2/node_scene/";
 
-    /// <summary>Steps frames until the condition holds (at most the given seconds of game time).</summary>
-    static void Until(Func<bool> done, float seconds = 30)
-    {
-        for (int i = 0; i < seconds / Time.deltaTime && !done(); i++) Engine.Step();
-        Assert.True(done());
-    }
-
-    static void Idle() => Until(() => Play.Shown("btn_dice"));
+    static void Idle() => Play.Until(() => Play.Shown("btn_dice"));
 
     static string Line(int id) => TextsModel.Instance.GetDataById(id).CN;
 
@@ -28,11 +21,11 @@ public class EventTests
         Play.Roll(1);
         Idle();
         Play.Roll(1);
-        Until(() => Play.Shown(Sel + "btn_left"));
+        Play.Until(() => Play.Shown(Sel + "btn_left"));
         Play.Click(Sel + "btn_left");
         Idle();
         Play.Roll(1);
-        Until(() => Play.Shown(Scn + "node_card/card_1"));
+        Play.Until(() => Play.Shown(Scn + "node_card/card_1"));
         Play.Click(Scn + "node_card/card_1");
     }
 
@@ -42,14 +35,14 @@ public class EventTests
     {
         Play.Board();
         Play.Roll(2);
-        Until(() => Play.Shown(Sel + "btn_right"));
+        Play.Until(() => Play.Shown(Sel + "btn_right"));
         Assert.Equal(Line(30102), Play.Text(Sel + "node_desc/txt_desc"));
         Assert.Equal(Line(30104), Play.Text(Sel + "btn_right/Text"));
         Play.Click(Sel + "btn_right");
         Assert.Equal(new[] { 0, 6, 5, 50, 3 }, Play.Stats);
-        Until(() => Play.Text(Sel + "node_owner/txt_owner") == Line(30108));
-        Until(() => Play.Text(Sel + "node_desc/txt_desc") == Line(30109));
-        Until(() => Play.Shown("Canvas/pfb_tips(Clone)"));
+        Play.Until(() => Play.Text(Sel + "node_owner/txt_owner") == Line(30108));
+        Play.Until(() => Play.Text(Sel + "node_desc/txt_desc") == Line(30109));
+        Play.Until(() => Play.Shown("Canvas/pfb_tips(Clone)"));
         Assert.Equal("+1", Tip("Canvas"));
         Assert.Null(Play.Node("node_select"));
         Idle();
@@ -61,7 +54,7 @@ public class EventTests
     {
         Play.Board();
         Play.Roll(2);
-        Until(() => Play.Shown(Sel + "btn_down"));
+        Play.Until(() => Play.Shown(Sel + "btn_down"));
         Play.Click(Sel + "btn_down");
         Engine.Step();
         Assert.Equal("不足", Tip("Canvas"));
@@ -84,14 +77,14 @@ public class EventTests
     {
         Play.Board();
         Play.Roll(3);
-        Until(() => Play.Shown(Scn + "node_card/card_0"));
+        Play.Until(() => Play.Shown(Scn + "node_card/card_0"));
         Assert.Equal(Line(30202), Play.Text(Scn + "node_npc_dialog/txt_npc"));
         Assert.Equal(Line(30203), Play.Text(Scn + "node_card/card_0/Text"));
         Assert.Equal("3", Play.Text(Scn + "node_cost/txt_cost"));
         Play.Click(Scn + "node_card/card_0");
-        Until(() => Play.Text(Scn + "node_player_dialog/txt_player") == Line(30206));
-        Until(() => Play.Text(Scn + "node_npc_dialog/txt_npc") == Line(30207));
-        Until(() => Play.Node("node_scene") == null);
+        Play.Until(() => Play.Text(Scn + "node_player_dialog/txt_player") == Line(30206));
+        Play.Until(() => Play.Text(Scn + "node_npc_dialog/txt_npc") == Line(30207));
+        Play.Until(() => Play.Node("node_scene") == null);
         Assert.Equal(new[] { 0, 5, 5, 130, 3 }, Play.Stats);
         Assert.Equal("+30", Tip("Canvas"));
         Idle();
@@ -103,7 +96,7 @@ public class EventTests
     {
         Play.Board();
         Play.Roll(3);
-        Until(() => Play.Shown(Scn + "node_card/card_2"));
+        Play.Until(() => Play.Shown(Scn + "node_card/card_2"));
         foreach (string card in new[] { "card_1", "card_2" })
         {
             Play.Click(Scn + "node_card/" + card);
@@ -126,7 +119,7 @@ public class EventTests
         Duel();
         Assert.Equal(0, CardsModel.Instance.GetCardById(10001).Count);
         var counts = new List<string>();
-        Until(() =>
+        Play.Until(() =>
         {
             if (Play.Shown(Scn + "txt_battle_countdown") && !counts.Contains(Play.Text(Scn + "txt_battle_countdown")))
                 counts.Add(Play.Text(Scn + "txt_battle_countdown"));
@@ -145,7 +138,7 @@ public class EventTests
         // The one owned card (paper, value 1) can't outscore eight cards of the enemy deck.
         Assert.True(int.Parse(Play.Text(Scn + "txt_playerIntegral")) < int.Parse(Play.Text(Scn + "txt_enemyIntegral")));
         Assert.Equal(0, PlayerController.Instance.forceSelecting);
-        Until(() => Play.Node("node_scene") == null);
+        Play.Until(() => Play.Node("node_scene") == null);
         Idle();
         Play.Roll(1);
         Idle();
@@ -162,15 +155,15 @@ public class EventTests
         Play.Roll(1);
         Idle();
         Play.Roll(2);
-        Until(() => Play.Shown(Scn + "node_card/card_2"));
+        Play.Until(() => Play.Shown(Scn + "node_card/card_2"));
         Play.Click(Scn + "node_card/card_2");
         Idle();
         Play.Roll(6); // second branch, halt at the stay cell, on to 10013
         Idle();
         Play.Roll(4);
-        Until(() => Play.Shown(Scn + "node_card/card_1"));
+        Play.Until(() => Play.Shown(Scn + "node_card/card_1"));
         Play.Click(Scn + "node_card/card_1");
-        Until(() => Play.Shown(Scn + "click_range"));
+        Play.Until(() => Play.Shown(Scn + "click_range"));
         for (int round = 1; round <= 8; round++)
         {
             Play.Click(Scn + "scrollview_card/Viewport/Content/node_card10013");
@@ -201,7 +194,7 @@ public class EventTests
 
     static void Tap()
     {
-        Until(() => Play.Shown(Scn + "click_range"));
+        Play.Until(() => Play.Shown(Scn + "click_range"));
         Play.Click(Scn + "click_range");
         string hp = Scn + "node_hp/pfb_hp(Clone)/";
         Assert.Equal(Play.Shown(hp + "txtCrit") ? "-7" : "-5", Play.Text(hp + "txtHurt"));
@@ -213,7 +206,7 @@ public class EventTests
         Play.Board();
         Duel();
         Tap();
-        Until(() => Play.Node("node_scene") == null); // the enemy's HP starts at 0: the first tap ends the duel
+        Play.Until(() => Play.Node("node_scene") == null); // the enemy's HP starts at 0: the first tap ends the duel
         Idle();
         Play.Roll(3); // fork 10004 -> 10008 -> 10009 -> 10010 (stay)
         Idle();

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -32,6 +33,13 @@ public static class Play
         Assert.StartsWith("typed", Engine.Type("GM_input", face.ToString()));
         Click("GM_btn");
         Click("btn_dice");
+    }
+
+    /// <summary>Steps frames until the condition holds (at most the given seconds of game time).</summary>
+    public static void Until(Func<bool> done, float seconds = 30)
+    {
+        for (int i = 0; i < seconds / Time.deltaTime && !done(); i++) Engine.Step();
+        Assert.True(done());
     }
 
     public static GameObject Node(string path) => Engine.Node(path);

@@ -6,12 +6,6 @@ using Xunit;
 /// <summary>Jobs 10, 11, 12, 17, 19 and 20: roll and walk, GM die, automatic events, path choice, diary, game over.</summary>
 public class WalkTests
 {
-    private static void StepUntil(System.Func<bool> done)
-    {
-        for (int i = 0; i < 1000 && !done(); i++) Engine.Step();
-        Assert.True(done());
-    }
-
     // Jobs 10 and 11: the GM face is rolled, shown, and walked; the fork takes the first branch.
     [Fact]
     public void RollShowsTheFaceAndWalksThatManyCells()
@@ -38,14 +32,14 @@ public class WalkTests
     {
         Play.Board();
         Play.Roll(2);
-        StepUntil(() => Play.Node("GameObject/node_select") != null);
+        Play.Until(() => Play.Node("GameObject/node_select") != null);
         Assert.Equal(10003, Play.GridIndex);
         Assert.NotNull(Play.Node("node_select").GetComponent<Select>());
         Assert.Null(Play.Node("node_scene"));
 
         Play.Board();
         Play.Roll(3);
-        StepUntil(() => Play.Node("Canvas_2/node_scene") != null);
+        Play.Until(() => Play.Node("Canvas_2/node_scene") != null);
         Assert.Equal(10004, Play.GridIndex);
         Assert.Null(Play.Node("node_select"));
         Assert.False(Play.Shown("btn_dice"));
@@ -58,19 +52,19 @@ public class WalkTests
     {
         Play.Board();
         Play.Roll(1);
-        StepUntil(() => Play.Node("pfb_tips(Clone)") != null);
+        Play.Until(() => Play.Node("pfb_tips(Clone)") != null);
         Assert.Equal(10002, Play.GridIndex);
         Assert.Equal(1, CardsModel.Instance.GetCardById(10001).Count);
         Assert.True(Play.Shown("scrollview_card/Viewport/Content/card_10001"));
         Assert.Equal("路边有张石头卡，锤锤捡了起来", Play.Text("scrollview_event/Viewport/Content/pfb_event(Clone)/txt_text"));
-        StepUntil(() => Play.Shown("btn_dice"));
+        Play.Until(() => Play.Shown("btn_dice"));
 
         Play.Roll(3);
-        StepUntil(() => Play.Stats[3] == 150);
+        Play.Until(() => Play.Stats[3] == 150);
         Assert.Equal(10005, Play.GridIndex);
         Assert.Equal("✧ +50", Play.Text("pfb_tips(Clone)/txt_tips"));
         Assert.Equal(2, Play.Node("scrollview_event/Viewport/Content").transform.childCount);
-        StepUntil(() => Play.Shown("btn_dice"));
+        Play.Until(() => Play.Shown("btn_dice"));
         Play.NoErrors();
     }
 
@@ -80,13 +74,13 @@ public class WalkTests
     {
         Play.Board();
         Play.Roll(5);
-        StepUntil(() => Play.Shown("btn_dice"));
+        Play.Until(() => Play.Shown("btn_dice"));
         Play.Roll(5);
-        StepUntil(() => Play.GridIndex == 10010);
+        Play.Until(() => Play.GridIndex == 10010);
         Engine.Wait(1);
         Assert.Equal(10010, Play.GridIndex);
         Assert.Equal(6, Play.Stats[2]);
-        StepUntil(() => Play.Shown("btn_dice"));
+        Play.Until(() => Play.Shown("btn_dice"));
         Assert.Equal(10012, Play.GridIndex);
         Assert.Equal(6, Play.Stats[2]);
         Play.NoErrors();
@@ -98,9 +92,9 @@ public class WalkTests
     {
         Play.Board();
         Play.Roll(5);
-        StepUntil(() => Play.GridIndex == 10004);
+        Play.Until(() => Play.GridIndex == 10004);
         PlayerController.Instance.forceSelecting = 1;
-        StepUntil(() => Play.Shown("btn_dice"));
+        Play.Until(() => Play.Shown("btn_dice"));
         Assert.Equal(10009, Play.GridIndex);
         Assert.Equal(0, PlayerController.Instance.forceSelecting);
         Play.NoErrors();
@@ -112,7 +106,7 @@ public class WalkTests
     {
         Play.Board();
         Play.Roll(3);
-        StepUntil(() => Play.GridIndex == 10004);
+        Play.Until(() => Play.GridIndex == 10004);
         Assert.True(MainFSM.Instance.Excute(new EventType.PopSelect(new List<int> { 10005, 10008 }, 10004)));
         Engine.Step();
         Assert.True(Play.Shown("node_select/btn_right"));
@@ -147,7 +141,7 @@ public class WalkTests
     {
         Play.Board();
         Play.Roll(6);
-        StepUntil(() => Play.Shown("btn_dice"));
+        Play.Until(() => Play.Shown("btn_dice"));
         Assert.Equal(-1, Play.Stats[4]);
         Play.Click("btn_dice");
         Assert.True(Play.Shown("mask"));
@@ -161,7 +155,7 @@ public class WalkTests
         Assert.True(Play.Shown("btn_dice"));
         Assert.Equal(3, Play.Node("node_heart").transform.childCount);
         Play.Roll(1);
-        StepUntil(() => Play.Shown("btn_dice"));
+        Play.Until(() => Play.Shown("btn_dice"));
         Assert.Equal(10002, Play.GridIndex);
         Assert.Equal(1, CardsModel.Instance.GetCardById(10001).Count);
         Assert.Equal(1, Play.Node("scrollview_event/Viewport/Content").transform.childCount);

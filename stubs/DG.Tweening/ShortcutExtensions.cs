@@ -15,27 +15,11 @@ namespace DG.Tweening
             return DOTween.Start(target, duration, t => target.position = Vector3.LerpUnclamped(start, endValue, t));
         }
 
-        public static Tween DOMoveX(this Transform target, float endValue, float duration)
-        {
-            float start = target.position.x;
-            return DOTween.Start(target, duration, t =>
-            {
-                Vector3 p = target.position;
-                p.x = start + (endValue - start) * t;
-                target.position = p;
-            });
-        }
+        public static Tween DOMoveX(this Transform target, float endValue, float duration) =>
+            Axis(target, target.position.x, x => target.position = new Vector3(x, target.position.y, target.position.z), endValue, duration);
 
-        public static Tween DOMoveY(this Transform target, float endValue, float duration)
-        {
-            float start = target.position.y;
-            return DOTween.Start(target, duration, t =>
-            {
-                Vector3 p = target.position;
-                p.y = start + (endValue - start) * t;
-                target.position = p;
-            });
-        }
+        public static Tween DOMoveY(this Transform target, float endValue, float duration) =>
+            Axis(target, target.position.y, y => target.position = new Vector3(target.position.x, y, target.position.z), endValue, duration);
 
         public static Tween DOLocalMove(this Transform target, Vector3 endValue, float duration)
         {
@@ -43,27 +27,11 @@ namespace DG.Tweening
             return DOTween.Start(target, duration, t => target.localPosition = Vector3.LerpUnclamped(start, endValue, t));
         }
 
-        public static Tween DOLocalMoveX(this Transform target, float endValue, float duration)
-        {
-            float start = target.localPosition.x;
-            return DOTween.Start(target, duration, t =>
-            {
-                Vector3 p = target.localPosition;
-                p.x = start + (endValue - start) * t;
-                target.localPosition = p;
-            });
-        }
+        public static Tween DOLocalMoveX(this Transform target, float endValue, float duration) =>
+            Axis(target, target.localPosition.x, x => target.localPosition = new Vector3(x, target.localPosition.y, target.localPosition.z), endValue, duration);
 
-        public static Tween DOLocalMoveY(this Transform target, float endValue, float duration)
-        {
-            float start = target.localPosition.y;
-            return DOTween.Start(target, duration, t =>
-            {
-                Vector3 p = target.localPosition;
-                p.y = start + (endValue - start) * t;
-                target.localPosition = p;
-            });
-        }
+        public static Tween DOLocalMoveY(this Transform target, float endValue, float duration) =>
+            Axis(target, target.localPosition.y, y => target.localPosition = new Vector3(target.localPosition.x, y, target.localPosition.z), endValue, duration);
 
         public static Tween DOScale(this Transform target, float endValue, float duration)
         {
@@ -97,10 +65,11 @@ namespace DG.Tweening
             });
         }
 
-        public static Tween DOOrthoSize(this Camera target, float endValue, float duration)
-        {
-            float start = target.orthographicSize;
-            return DOTween.Start(target, duration, t => target.orthographicSize = start + (endValue - start) * t);
-        }
+        public static Tween DOOrthoSize(this Camera target, float endValue, float duration) =>
+            Axis(target, target.orthographicSize, size => target.orthographicSize = size, endValue, duration);
+
+        /// <summary>Tweens one float from its value now to endValue; only that value changes.</summary>
+        private static Tween Axis(object target, float start, Action<float> set, float endValue, float duration) =>
+            DOTween.Start(target, duration, t => set(start + (endValue - start) * t));
     }
 }
