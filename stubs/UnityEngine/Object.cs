@@ -35,11 +35,7 @@ namespace UnityEngine
 
         public static GameObject Instantiate(GameObject original) => Engine.Clone(original);
 
-        public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
-        {
-            GameObject copy = Engine.Clone(original, position);
-            return copy;
-        }
+        public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation) => Engine.Clone(original, position);
 
         /// <summary>Destroys the object at the end of the frame, as the engine does.</summary>
         public static void Destroy(Object obj)
