@@ -11,7 +11,8 @@ namespace Spine.Unity
         public SkeletonDataAsset() { }
     }
 
-    public class SkeletonAnimation : MonoBehaviour
+    /// <summary>What both components share: a skin name and an AnimationState advanced each frame.</summary>
+    public abstract class SkeletonComponent : MonoBehaviour
     {
         public string initialSkinName;
 
@@ -19,8 +20,6 @@ namespace Spine.Unity
         private Spine.AnimationState m_State;
 
         public Spine.AnimationState AnimationState => m_State ?? (m_State = new Spine.AnimationState());
-
-        public Spine.AnimationState state => AnimationState;
 
         /// <summary>Rebuilds the skeleton: a fresh AnimationState (no clip, no handlers).</summary>
         public void Initialize(bool overwrite)
@@ -34,31 +33,19 @@ namespace Spine.Unity
         }
     }
 
-    public class SkeletonGraphic : MonoBehaviour
+    public class SkeletonAnimation : SkeletonComponent
     {
-        public string initialSkinName;
+        public Spine.AnimationState state => AnimationState;
+    }
+
+    public class SkeletonGraphic : SkeletonComponent
+    {
         public SkeletonDataAsset skeletonDataAsset;
-
-        // Not serialized, so an instantiated copy makes its own state.
-        private Spine.AnimationState m_State;
-
-        public Spine.AnimationState AnimationState => m_State ?? (m_State = new Spine.AnimationState());
-
-        /// <summary>Rebuilds the skeleton: a fresh AnimationState (no clip, no handlers).</summary>
-        public void Initialize(bool overwrite)
-        {
-            m_State = new Spine.AnimationState();
-        }
 
         /// <summary>Drops the skeleton: a fresh AnimationState; handlers added before are dropped.</summary>
         public void Clear()
         {
-            m_State = new Spine.AnimationState();
-        }
-
-        private void Update()
-        {
-            AnimationState.Update(Time.deltaTime);
+            Initialize(true);
         }
     }
 }
