@@ -373,7 +373,7 @@ namespace UnityEngine
             if (path != null)
             {
                 GameObject go = Node(path);
-                if (go == null || !go.activeInHierarchy) return "no active node " + path;
+                if (go == null || !go.activeInHierarchy) return "no active node " + path + Environment.NewLine;
                 Print(go, 0, sb);
             }
             else
