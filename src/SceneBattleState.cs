@@ -60,6 +60,8 @@ public class SceneBattleState : BaseState
         playerCtrl = PlayerController.Instance;
         int index = PlayerController.Instance.GridIndex;
         scene = (Scene)param[0];
+        eventData = GameUtils.GetEventDataByIndex(index);
+        enemyHp = enemyMaxHp = eventData.Hp;
 
         // The hand must be dealt before its UI is built from handCardsArray.
         InitCard();

@@ -180,25 +180,43 @@ public class EventTests
 
     // Job 16
     [Fact]
-    public void TapAttackShowsDamageComboAndHpBar()
+    public void TapAttackShowsDamageComboAndHpBarAndWinsAtZeroHp()
     {
         Play.Board();
         Duel();
-        Tap();
+        float hp = 100 - Tap(); // 大妈猜拳's Hp
         Assert.Equal("1", Play.Text(Scn + "txt_combo"));
-        Assert.True(Play.Node(Scn + "enemy_hp").GetComponent<HpCom>().size < 1);
+        Assert.Equal(hp / 100, EnemyBar);
+        Assert.True(Play.Shown(Scn + "click_range"));
         Engine.Wait(1.6f);
         Assert.False(Play.Shown(Scn + "node_hp/pfb_hp(Clone)"));
+        hp -= Tap();
+        Assert.Equal(hp / 100, EnemyBar);
+        TapToWin();
+        Assert.Equal(1, PlayerController.Instance.forceSelecting);
+        Idle();
         Play.NoErrors();
     }
 
-    static void Tap()
+    static float EnemyBar => Play.Node(Scn + "enemy_hp").GetComponent<HpCom>().size;
+
+    /// <summary>One tap on the enemy; gives the damage shown (5, or 7 on a crit).</summary>
+    static int Tap()
     {
         Play.Until(() => Play.Shown(Scn + "click_range"));
         Play.Click(Scn + "click_range");
         string hp = Scn + "node_hp/pfb_hp(Clone)/";
-        Assert.Equal(Play.Shown(hp + "txtCrit") ? "-7" : "-5", Play.Text(hp + "txtHurt"));
+        int damage = Play.Shown(hp + "txtCrit") ? 7 : 5;
+        Assert.Equal("-" + damage, Play.Text(hp + "txtHurt"));
+        return damage;
     }
+
+    /// <summary>Taps until the enemy's HP is gone and the duel scene closes.</summary>
+    static void TapToWin() => Play.Until(() =>
+    {
+        if (Play.Shown(Scn + "click_range")) Play.Click(Scn + "click_range");
+        return Play.Node("node_scene") == null;
+    });
 
     [Fact]
     public void PooledDamageNumberOutlivesTheDuelScene()
@@ -206,7 +224,7 @@ public class EventTests
         Play.Board();
         Duel();
         Tap();
-        Play.Until(() => Play.Node("node_scene") == null); // the enemy's HP starts at 0: the first tap ends the duel
+        TapToWin();
         Idle();
         Play.Roll(3); // fork 10004 -> 10008 -> 10009 -> 10010 (stay)
         Idle();

@@ -397,6 +397,13 @@ namespace UnityEngine
                     case SpriteRenderer s when s.sprite: sb.Append(" [").Append(s.sprite.name).Append(']'); break;
                 }
             }
+            // A node pushed partly out of its parent's rect (a bar in its mask) shows the part left inside.
+            if (go.m_Transform is RectTransform r && r.m_Parent is RectTransform p && r.sizeDelta.x > 0)
+            {
+                float x = r.localPosition.x, half = r.sizeDelta.x / 2, parentHalf = p.sizeDelta.x / 2;
+                float part = Math.Max(0, Math.Min(x + half, parentHalf) - Math.Max(x - half, -parentHalf)) / r.sizeDelta.x;
+                if (part < 1) sb.Append(" (").Append(part.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture)).Append(" shown)");
+            }
             sb.AppendLine();
             foreach (Transform child in go.m_Transform.m_Children)
                 if (child.gameObject.m_ActiveSelf) Print(child.gameObject, depth + 1, sb);
