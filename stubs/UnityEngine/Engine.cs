@@ -366,7 +366,7 @@ namespace UnityEngine
             return found ? "sent " + method + " to " + objectName : objectName + " has no method " + method;
         }
 
-        /// <summary>The active tree (or one node's) with texts and sprites: the screen.</summary>
+        /// <summary>The active tree (or one node's) with texts, sprites and the part of a bar left in its mask: the screen.</summary>
         public static string Show(string path = null)
         {
             var sb = new StringBuilder();
