@@ -112,9 +112,9 @@ public class MainView : BaseView
         {
             for (int i = 0; i < -cha; i++)
             {
-                if (contentHeart.Find("heart") != null)
+                if (i < contentHeart.childCount)
                 {
-                    GameObject.Destroy(contentHeart.Find("heart").gameObject);
+                    GameObject.Destroy(contentHeart.GetChild(i).gameObject);
                 }
             }
         }
@@ -204,7 +204,7 @@ public class MainView : BaseView
         });
         GetNode("GM_btn").GetComponent<Button>().onClick.AddListener(() =>
         {
-            PlayerController.Instance.GMDice = int.Parse(GetNode("GM_input").Find("Text").GetComponent<Text>().text);
+            int.TryParse(GetNode("GM_input").Find("Text").GetComponent<Text>().text, out PlayerController.Instance.GMDice);
         });
         GetNode("btn_riji").GetComponent<Button>().onClick.AddListener(() =>
         {
@@ -341,11 +341,13 @@ public class MainView : BaseView
             {
                 GetNode("sk_head").GetComponent<SkeletonGraphic>().AnimationState.SetAnimation(0, "kq", true);
             }
-            GetNode("sk_head").GetComponent<SkeletonGraphic>().AnimationState.Complete += a =>
-            {
-                GetNode("sk_head").GetComponent<SkeletonGraphic>().AnimationState.SetAnimation(0, "default", true);
-            };
+            GetNode("sk_head").GetComponent<SkeletonGraphic>().AnimationState.Complete -= OnExpressionComplete;
+            GetNode("sk_head").GetComponent<SkeletonGraphic>().AnimationState.Complete += OnExpressionComplete;
         }
+    }
+    private void OnExpressionComplete(Spine.TrackEntry a)
+    {
+        GetNode("sk_head").GetComponent<SkeletonGraphic>().AnimationState.SetAnimation(0, "default", true);
     }
     public void ShowRiJiBtn()
     {

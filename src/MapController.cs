@@ -94,7 +94,7 @@ public class MapController : MonoBehaviour, IMonoSingleton
     {
         int x=MockPath[grid - 1].x;
         int y = MockPath[grid - 1].y;
-        return MapData[x, y].pos;
+        return UnitData[x, y].pos;
     }
     public Vector2Int GetLogicCoord(int grid)
     {
@@ -187,6 +187,7 @@ public class MapController : MonoBehaviour, IMonoSingleton
             pathList.Add(new RoadImgData(data.pos, data.EventId));
             asdf++;
         }
+        mockPath = pathList.ConvertAll(p => p.pos).ToArray();
     }
     private void ChangeRoadImg()
     {
@@ -212,7 +213,7 @@ public class MapController : MonoBehaviour, IMonoSingleton
     {
         if (diceNum > 0 && gridIndex < mockPath.Length)
         {
-            GameObject road = mapData[mockPath[gridIndex].x, mockPath[gridIndex].y].road;
+            GameObject road = unitData[mockPath[gridIndex].x, mockPath[gridIndex].y].road;
             road.SetActive(true);
             road.transform.position = new Vector3(road.transform.position.x, road.transform.position.y + 5, road.transform.position.z);
             road.transform.DOMove(new Vector3(road.transform.position.x, road.transform.position.y - 5, road.transform.position.z), 0.5f).OnComplete(()=> {

@@ -106,7 +106,7 @@ public class PlayerMove : MonoBehaviour
                 }
                 // The second branch is used only when it was chosen and cur[1] is non-zero. For
                 // example, {10005, 0} with forceSelecting 1 still goes to 10005.
-                int NextIndex = cur[Index] == 0 ? cur[0] : cur[Index];
+                int NextIndex = cur[Index] == 0 ? cur[1 - Index] : cur[Index];
 
                 // The choice is one-shot and applies only to the first step after it is set.
                 gameData.forceSelecting = 0;

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -16,6 +17,11 @@ public class BoardSetupTests
     public void BoardIsLaidAndTheStatsCountUp()
     {
         Play.Board();
+        // The road in its laying order: grid 2 is the second cell; the grid reveal drops its roads back in place.
+        Assert.Equal(new Vector2Int(1, 18), MapController.Instance.GetLogicCoord(2));
+        Near(MapController.Instance.UnitData[1, 18].pos, MapController.Instance.GetRealCoord(2));
+        MapController.Instance.PlayGridAnim(2);
+        Engine.Wait(1.5f);
         Camera cam = Camera.main;
         Assert.NotNull(cam.GetComponent<MainView>());
         Assert.NotNull(cam.GetComponent<MainFSM>());
@@ -55,6 +61,10 @@ public class BoardSetupTests
         Engine.Wait(3);
         Assert.Equal(new[] { "9", "5", "40" }, new[] { 1, 2, 3 }.Select(i => Play.Text("txt_property_value_" + i)));
         Assert.Equal(1, Play.Node("node_heart").transform.childCount);
+        // The face's reset to "default" is one handler, however many times the stats change.
+        Spine.AnimationState head = Play.Node("sk_head").GetComponent<Spine.Unity.SkeletonGraphic>().AnimationState;
+        var complete = (Delegate)typeof(Spine.AnimationState).GetField("Complete", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(head);
+        Assert.Single(complete.GetInvocationList());
         Play.Stats[4] = 4;
         Engine.Wait(1);
         Assert.Equal(4, Play.Node("node_heart").transform.childCount);

@@ -98,6 +98,20 @@ public class WalkTests
         Assert.Equal(10009, Play.GridIndex);
         Assert.Equal(0, PlayerController.Instance.forceSelecting);
         Play.NoErrors();
+
+        // A cell whose first next id is 0 goes on by its second.
+        GridData start = GridsModel.Instance.Data[10001];
+        List<int> next = start.NextId;
+        start.NextId = new List<int> { 0, 10002 };
+        try
+        {
+            Play.Board();
+            Play.Roll(1);
+            Play.Until(() => Play.Shown("btn_dice"));
+            Assert.Equal(10002, Play.GridIndex);
+            Play.NoErrors();
+        }
+        finally { start.NextId = next; }
     }
 
     // Job 17: a PopSelect during the walk opens one arrow per next cell; the arrow picks the cell.
