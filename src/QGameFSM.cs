@@ -90,6 +90,7 @@ public abstract class QGameFSM : MonoBehaviour
         if (constructor == null)
             throw new Exception("Public Constructor() not found!");
         _NowState = constructor.Invoke(null) as BaseState;
+        _NowState.View = DefaultView;
         _NowState.Start(null);
     }
 }

@@ -339,6 +339,8 @@ public abstract class QSchedule : MonoBehaviour, ISchedule
             if (mSchedule.Count > 0 && mNowStep >= mSchedule.Keys[0])
             {
                 var taskList = mSchedule.Values[0];
+                // Taken out before it runs, so a task added now for this step starts a new group.
+                mSchedule.RemoveAt(0);
                 // Runs from the end, so tasks in a group run last added, first run.
                 for (int i = taskList.Count - 1; i >= 0; i--)
                 {
@@ -347,7 +349,6 @@ public abstract class QSchedule : MonoBehaviour, ISchedule
                     mTaskIDs.Remove(task.ID);
                 }
                 taskList.Recycle();
-                mSchedule.RemoveAt(0);
             }
         }
     }

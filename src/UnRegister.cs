@@ -61,7 +61,7 @@ public struct CustomUnRegister : IUnRegister
 
     public void UnRegister()
     {
-        mOnUnRegister.Invoke();
+        mOnUnRegister?.Invoke();
         mOnUnRegister = null;
     }
 }

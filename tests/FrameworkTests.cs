@@ -144,13 +144,18 @@ public class FrameworkTests
         Assert.Equal(new[] { "b", "a", "later" }, log);
         schedule.CancelInvoke(cancelled);
         Assert.Contains(Engine.Logs, l => l.Contains("不存在 ID" + cancelled));
+
+        // A task for the current step, added by a task running on its own due step, runs at the next step.
+        schedule.Invoke(() => schedule.Invoke(() => log.Add("nested"), 0), schedule.OneStepTransToSecond);
+        Engine.Wait(0.2f);
+        Assert.Equal("nested", log.Last());
     }
 
     // Job 23
     private class TestFSM : QGameFSM
     {
         protected override Type DefaultState => typeof(Idle);
-        protected override BaseView DefaultView => null;
+        protected override BaseView DefaultView => FindObjectOfType(typeof(LoginView)) as LoginView;
     }
 
     public class Idle : BaseState
@@ -158,7 +163,7 @@ public class FrameworkTests
         public static List<string> Log = new List<string>();
         public override void Start(object[] param = null)
         {
-            Log.Add("idle " + (param == null ? "-" : string.Join(",", param)));
+            Log.Add("idle " + (param == null ? "-" : string.Join(",", param)) + " " + View?.GetType().Name);
             Bind<EventType.ClickDice>(e => Log.Add("first " + TransferTo<Moving>(3) + " " + TransferTo<Idle>()));
             Log.Add("bound twice " + Bind<EventType.ClickDice>(e => { }));
         }
@@ -190,7 +195,7 @@ public class FrameworkTests
         Engine.Step();
         Assert.True(fsm.Excute(new EventType.ClickAtk()));
         Engine.Step();
-        Assert.Equal(new[] { "idle -", "bound twice False", "first True False", "moving 3", "idle override", "bound twice False" }, Idle.Log);
+        Assert.Equal(new[] { "idle - LoginView", "bound twice False", "first True False", "moving 3", "idle override LoginView", "bound twice False" }, Idle.Log);
     }
 
     // Job 24
