@@ -454,9 +454,8 @@ public class Scene : MonoBehaviour
             string bgName = CardsModel.Instance.GetDataById(cardArray[i]).Icon;
             bg.GetComponent<Image>().sprite = Resources.Load("Sprites/Cards/"+bgName, typeof(Sprite)) as Sprite;
         }
-        // Loops over every child, so cards left from an earlier call that have not yet been
-        // destroyed get a second listener.
-        for (int i = 0; i < handCards.childCount; i++)
+        // Only the cards made by this call get a listener; cards from an earlier call keep their one.
+        for (int i = handCards.childCount - cardArray.Length; i < handCards.childCount; i++)
         {
             Transform card = handCards.GetChild(i);
             card.GetComponent<Button>().onClick.AddListener(() =>

@@ -264,7 +264,7 @@ public class SceneBattleState : BaseState
         {
             // Swaps slot i with a random slot from i to the end. This shuffles the list in place,
             // and the same list is returned.
-            int j = new System.Random().Next(i, arr.Count);
+            int j = Random.Range(i, arr.Count);
             int temp = (int)arr[i];
             arr[i] = arr[j];
             arr[j] = temp;
@@ -303,8 +303,8 @@ public class SceneBattleState : BaseState
     public void Battle(int id)
     {
         CardData playerCardData = CardsModel.Instance.GetCardById(id);
-        // Within one duel, round runs 1 to 8 here, which stays inside the nine-card enemy deck.
-        int enemyId = (int)enemyCardArray[round];
+        // Within one duel, round runs 1 to 9 here, one card of the nine-card enemy deck each.
+        int enemyId = (int)enemyCardArray[round - 1];
         CardData emenyCardData = CardsModel.Instance.GetCardById(enemyId);
 
         //更据玩家出牌种类进行判断效果
@@ -326,11 +326,11 @@ public class SceneBattleState : BaseState
         
         round++;
         UpdateRound();
-        // round starts at 1, so the duel ends after eight plays and round resets to 0. A tie goes
+        // round starts at 1, so the duel ends after nine plays and round resets to 1. A tie goes
         // to the player.
-        if (round == allRound)
+        if (round > allRound)
         {
-            round = 0;
+            round = 1;
             Debug.Log("战斗结束！！！！！！！！！！！！！！！");
             if (integral >= enemyIntegral)
             {
@@ -386,7 +386,8 @@ public class SceneBattleState : BaseState
 
     private void UpdateRound()
     {
-        scene.UpdateRound(round,allRound);
+        // After the last play round is past allRound; the counter stays on the last round.
+        scene.UpdateRound(Math.Min(round, allRound),allRound);
     }
 
     /// <summary>

@@ -109,8 +109,20 @@ public class SceneState : BaseState
             {
                 var seq = this.Sequence().Wait(() =>  //出对话
                 {
-                    scene.TextScroll(GetEndDes(index));
-                    scene.HideCard();
+                    // With no end text, Continue(-1) is called after 0.1 s, as in PropertyFunc.
+                    if (GetEndDes(index).Count > 0)
+                    {
+                        scene.TextScroll(GetEndDes(index));
+                        scene.HideCard();
+                    }
+                    else
+                    {
+                        scene.HideCard();
+                        this.Invoke(()=> 
+                        {
+                            this.Continue(-1);
+                        },0.1f);
+                    }
                 }).Then(()=> //对话结束
                 {
                     view.FocusOff();

@@ -89,6 +89,27 @@ public class EventTests
         Assert.Equal("+30", Tip("Canvas"));
         Idle();
         Play.NoErrors();
+
+        // A card option with no closing lines still closes the scene and pays (the event's lists are the table's own).
+        EventData scene = EventsModel.Instance.GetDataById(20005);
+        scene.Select[1] = 99999;
+        scene.EndDescribe2.Clear();
+        try
+        {
+            Play.Board();
+            Play.Roll(3);
+            Play.Until(() => Play.Shown(Scn + "node_card/card_1"));
+            Play.Click(Scn + "node_card/card_1");
+            Play.Until(() => Play.Node("node_scene") == null);
+            Assert.Equal(999998, CardsModel.Instance.GetCardById(99999).Count);
+            Idle();
+            Play.NoErrors();
+        }
+        finally
+        {
+            scene.Select[1] = 10001;
+            scene.EndDescribe2.Add(30208);
+        }
     }
 
     [Fact]
@@ -128,14 +149,17 @@ public class EventTests
         Assert.Equal(new[] { "3", "2", "1" }, counts);
         Assert.Null(Play.Node("scrollview_card/Viewport/Content/card_10001"));
         const string hand = Scn + "scrollview_card/Viewport/Content";
-        for (int round = 1; round <= 8; round++)
+        Play.Node("node_scene").GetComponent<Scene>().CreateHandCards(new int[0]); // the hand's card keeps one listener
+        for (int round = 1; round <= 9; round++)
         {
             Assert.Equal(round.ToString(), Play.Text(Scn + "txt_roundNum"));
             Assert.Equal(1, Play.Node(hand).transform.childCount);
+            Assert.True(Play.Shown(Scn + "click_range"));
             Play.Click(hand + "/node_card10012");
             Engine.Step();
         }
-        // The one owned card (paper, value 1) can't outscore eight cards of the enemy deck.
+        Assert.Equal("9", Play.Text(Scn + "txt_roundNum"));
+        // The one owned card (paper, value 1) can't outscore the nine cards of the enemy deck.
         Assert.True(int.Parse(Play.Text(Scn + "txt_playerIntegral")) < int.Parse(Play.Text(Scn + "txt_enemyIntegral")));
         Assert.Equal(0, PlayerController.Instance.forceSelecting);
         Play.Until(() => Play.Node("node_scene") == null);
@@ -164,7 +188,7 @@ public class EventTests
         Play.Until(() => Play.Shown(Scn + "node_card/card_1"));
         Play.Click(Scn + "node_card/card_1");
         Play.Until(() => Play.Shown(Scn + "click_range"));
-        for (int round = 1; round <= 8; round++)
+        for (int round = 1; round <= 9; round++)
         {
             Play.Click(Scn + "scrollview_card/Viewport/Content/node_card10013");
             Engine.Step();
