@@ -12,6 +12,7 @@ public class NewBehaviourScript : MonoBehaviour
 
     public Transform mapRoad;
 
+    [SerializeField]
     private bool flag = true;
 
     void TestFunc(int i , GameObject tempRoad ,Vector2 pos)
@@ -45,7 +46,8 @@ public class NewBehaviourScript : MonoBehaviour
                     TestFunc(0,road, new Vector2(i,j));
                 }
             }
-            // Cleared so the 676 tiles spawn once rather than every edit-mode Update.
+            // Cleared, and saved with the scene, so the 676 tiles spawn once rather than every
+            // edit-mode Update or script reload.
             flag = false;
         }
     }
