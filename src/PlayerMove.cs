@@ -104,8 +104,8 @@ public class PlayerMove : MonoBehaviour
                 {
                     Index = 1;
                 }
-                // The second branch is used only when it was chosen and cur[1] is non-zero. For
-                // example, {10005, 0} with forceSelecting 1 still goes to 10005.
+                // The chosen branch is used unless its id is 0, then the other one. For example,
+                // {10005, 0} with forceSelecting 1 still goes to 10005, and {0, 10002} to 10002.
                 int NextIndex = cur[Index] == 0 ? cur[1 - Index] : cur[Index];
 
                 // The choice is one-shot and applies only to the first step after it is set.

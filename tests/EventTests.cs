@@ -92,6 +92,8 @@ public class EventTests
 
         // A card option with no closing lines still closes the scene and pays (the event's lists are the table's own).
         EventData scene = EventsModel.Instance.GetDataById(20005);
+        int card = scene.Select[1];
+        List<int> lines = new List<int>(scene.EndDescribe2);
         scene.Select[1] = 99999;
         scene.EndDescribe2.Clear();
         try
@@ -107,8 +109,8 @@ public class EventTests
         }
         finally
         {
-            scene.Select[1] = 10001;
-            scene.EndDescribe2.Add(30208);
+            scene.Select[1] = card;
+            scene.EndDescribe2.AddRange(lines);
         }
     }
 
