@@ -11,7 +11,7 @@ public class AutoState : BaseState
     EventData e;
     public override void Start(object[] param = null)
     {
-        this.view = (object)View as MainView;
+        this.view = View as MainView;
         int id = (int)param[0];
 
         this.Bind<EventType.DialogOver>(OnDialogOver);

@@ -25,9 +25,8 @@ public abstract class BaseIniter : MonoBehaviour
             throw new Exception("[WARNING]: 没有任何单例被自动初始化, 请检查该场景对应的初始化器");
         foreach (var fd in fds)
         {
-            var fdt = fd.FieldType;
             if (mMainCamera.GetComponent(fd.FieldType.Name) == null)
-                mMainCamera.AddComponent(fdt);
+                mMainCamera.AddComponent(fd.FieldType);
         }
     }
 }

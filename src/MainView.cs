@@ -273,25 +273,25 @@ public class MainView : BaseView
     {
         if (PlayerController.Instance.isTrigger == true)
         {
-            this.Invoke(new action(() =>
+            this.Invoke(() =>
             {
                 this.Continue(-1);
-            }), 0.05f);
+            }, 0.05f);
             return;
         }
         this.diceNum = diceNum;
         GetNode("dice_anim").gameObject.SetActive(true);
-        this.Invoke(new action(() => { StopDiceAnim(); }), 1f);
+        this.Invoke(() => { StopDiceAnim(); }, 1f);
     }
     private void StopDiceAnim()
     {
         GetNode("dice_anim").gameObject.SetActive(false);
         GetNode("sp_dice").GetComponent<Image>().sprite = diceArr[diceNum - 1];
         GetNode("sp_dice").gameObject.SetActive(true);
-        this.Invoke(new action(() => {
+        this.Invoke(() => {
             GetNode("sp_dice").gameObject.SetActive(false);
             this.Continue(-1);
-        }), 1f);
+        }, 1f);
     }
     public void FocusOn(float x, float y)
     {

@@ -139,21 +139,20 @@ public class MapController : MonoBehaviour, IMonoSingleton
            
             Transform build = transform.Find("map_build").Find($"sp_build_{loadBuildCount}");
             build.position = new Vector3(build.position.x, build.position.y + 10, build.position.z);
-            this.Invoke(new action(() => { 
+            this.Invoke(() => { 
                 build.transform.DOMove(new Vector3(build.position.x, build.position.y - 10, build.position.z), AnimTime).OnComplete(()=> {
                     GameObject appear = GameObject.Instantiate(pfbAppear, new Vector3(build.position.x -0.02f, build.position.y-0.18f,2f), new Quaternion());
-                    Spine.AnimationState.TrackEntryDelegate ecall = (Spine.TrackEntry a) => {
+                    appear.GetComponent<SkeletonAnimation>().state.Complete += (Spine.TrackEntry a) => {
                         GameObject.Destroy(appear);
                     };
-                    appear.GetComponent<SkeletonAnimation>().state.Complete += ecall;
                 }); 
-                build.gameObject.SetActive(true); }), nextCreate);
+                build.gameObject.SetActive(true); }, nextCreate);
             loadBuildCount++;
             delay -= 0.004f;
             nextCreate += delay;
             
         }
-        this.Invoke(new action(() => { this.Continue(-1); }), nextCreate);
+        this.Invoke(() => { this.Continue(-1); }, nextCreate);
     }
     public void LoadPlayer()
     {
@@ -218,10 +217,9 @@ public class MapController : MonoBehaviour, IMonoSingleton
             road.transform.position = new Vector3(road.transform.position.x, road.transform.position.y + 5, road.transform.position.z);
             road.transform.DOMove(new Vector3(road.transform.position.x, road.transform.position.y - 5, road.transform.position.z), 0.5f).OnComplete(()=> {
                 GameObject appear = GameObject.Instantiate(pfbAppear, new Vector3(road.transform.position.x - 0.02f, road.transform.position.y - 0.18f, 2f), new Quaternion());
-                Spine.AnimationState.TrackEntryDelegate ecall = (Spine.TrackEntry a)=> {
+                appear.GetComponent<SkeletonAnimation>().state.Complete += (Spine.TrackEntry a)=> {
                     GameObject.Destroy(appear);
                 };
-                appear.GetComponent<SkeletonAnimation>().state.Complete += ecall;
             });
             diceNum--;
             gridIndex++;

@@ -5,7 +5,7 @@ public class MoveState : BaseState
     MainView view;
     public override void Start(object[] param = null)
     {
-        this.view = (object)View as MainView;
+        this.view = View as MainView;
         // param[0] must be the rolled value as an int. Move adds one internally.
         int diceNum = (int)param[0];
         this.Bind<EventType.PopSelect>(OnPopSelect);

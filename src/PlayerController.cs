@@ -64,12 +64,12 @@ public class PlayerController : ISingleton
     public int GetLife()
     {
         // Life is slot 2 times ten, e.g. 5 gives 50.
-        return (int)(playerProperty[2] * 10.0f);
+        return playerProperty[2] * 10;
     }
 
     public int GetAtk()
     {
-        return (int)(playerProperty[1] * 1.0f);
+        return playerProperty[1];
     }
 
    

@@ -199,7 +199,6 @@ public class Scene : MonoBehaviour
     public void PlayWinAnim()
     {
         // Both win and lose wait a fixed 3 seconds before continuing.
-        int select = eventData.Select[selectIdx];
         npc.GetComponent<SkeletonGraphic>().AnimationState.SetAnimation(0, "animation", true);
 
         this.Invoke(() => {
@@ -208,7 +207,6 @@ public class Scene : MonoBehaviour
     }
     public void PlayLoseAnim()
     {
-        int select = eventData.Select[selectIdx];
         npc.GetComponent<SkeletonGraphic>().AnimationState.SetAnimation(0, "animation", true);
 
         this.Invoke(() => {

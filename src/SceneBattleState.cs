@@ -56,7 +56,7 @@ public class SceneBattleState : BaseState
 
     public override void Start(object[] param = null)
     {
-        view = (object)View as MainView;
+        view = View as MainView;
         playerCtrl = PlayerController.Instance;
         int index = PlayerController.Instance.GridIndex;
         scene = (Scene)param[0];
@@ -247,7 +247,6 @@ public class SceneBattleState : BaseState
     //销毁当前手牌UI
     public void DestroyHandCards()
     {
-        int[] handCardsDataId = (int[])handCardsArray.ToArray(typeof(int));
         scene.DestroyHandCards();
     }
     //重新生成手牌UI

@@ -17,7 +17,7 @@ public class SceneState : BaseState
     Scene scene;
     public override void Start(object[] param = null)
     {
-        view = (object)View as MainView;
+        view = View as MainView;
         playerCtrl = PlayerController.Instance;
         int index = PlayerController.Instance.GridIndex;
         eventData = GameUtils.GetEventDataByIndex(index);
