@@ -49,10 +49,10 @@ public abstract class BaseView : MonoBehaviour
         // Depth first: a node's descendants are registered before the node itself, and the first
         // node registered under a name keeps it. The root is registered only when it has no
         // children.
-        int mChilCount = trans.childCount;
-        if (mChilCount > 0)
+        int childCount = trans.childCount;
+        if (childCount > 0)
         {
-            for (int i = 0; i < mChilCount ; i++)
+            for (int i = 0; i < childCount ; i++)
             {
                 InitNode(trans.GetChild(i));
                 if (!allNode.ContainsKey(trans.GetChild(i).name))

@@ -16,7 +16,7 @@ using QFramework;
         }
 
 
-        private bool flag = true;
+        private bool isFirstLoad = true;
         public void OnSingletonInit()
         {
         }
@@ -24,9 +24,9 @@ using QFramework;
         public override void LoadData()
         {
             
-            // The flag makes loading happen only once. Later calls keep the existing entries, so
+            // isFirstLoad makes loading happen only once. Later calls keep the existing entries, so
             // Add never sees the same ids twice.
-            if (flag)
+            if (isFirstLoad)
             {
                 TextAsset asset = UnityEngine.Resources.Load<TextAsset>("Config/CardsConfig");
                 JsonData json = LitJson.JsonMapper.ToObject(asset.text);
@@ -61,7 +61,7 @@ using QFramework;
                     
                 }
 
-                flag = false;
+                isFirstLoad = false;
             }
            
             

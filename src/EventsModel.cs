@@ -15,7 +15,7 @@ using QFramework;
             }
         }
 
-        bool flag = true;
+        bool isFirstLoad = true;
 
         public void OnSingletonInit()
         {
@@ -24,8 +24,8 @@ using QFramework;
         public override void LoadData()
         {
 
-            // The flag makes loading happen only once, so a second call cannot add duplicate keys.
-            if (flag)
+            // isFirstLoad makes loading happen once, so a second call cannot add duplicate keys.
+            if (isFirstLoad)
             {
                 TextAsset asset = UnityEngine.Resources.Load<TextAsset>("Config/EventsConfig");
                 JsonData json = LitJson.JsonMapper.ToObject(asset.text);
@@ -95,7 +95,7 @@ using QFramework;
                     _Data.Add(data.Id, data);
                 }
 
-                flag = false;
+                isFirstLoad = false;
             }
             
         }

@@ -18,12 +18,12 @@ using QFramework;
     }
 
     public Dictionary<int, GridData> Data => _Data;
-    private bool flag = true;
+    private bool isFirstLoad = true;
 
         public override void LoadData()
         {
-            // The flag makes loading happen only once, so a second call cannot add duplicate keys.
-            if (flag)
+            // isFirstLoad makes loading happen once, so a second call cannot add duplicate keys.
+            if (isFirstLoad)
             {
                 TextAsset asset = UnityEngine.Resources.Load<TextAsset>("Config/GridsConfig");
                 JsonData json = LitJson.JsonMapper.ToObject(asset.text);
@@ -43,7 +43,7 @@ using QFramework;
                     // A duplicate Id in the config throws here.
                     _Data.Add(data.Id, data);
                 }
-                flag = false;
+                isFirstLoad = false;
             }
            
         }

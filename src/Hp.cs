@@ -32,7 +32,7 @@ public class Hp : MonoBehaviour
             return false;
     }
 
-    private void CheckFrist(Transform parent, Vector3 pos)  //设置HP组件的父节点和位置
+    private void SetParentAndPosition(Transform parent, Vector3 pos)  //设置HP组件的父节点和位置
     {
         transform.SetParent(parent);
         transform.localPosition = pos;
@@ -53,7 +53,7 @@ public class Hp : MonoBehaviour
     public void InitHp(int hurt, Transform parent, Vector3 pos, bool isCrit = false)  //初始化HP组件和移动动画，激活组件
     {
         // Reparent first so pos is read in the new parent's local space.
-        CheckFrist(parent, pos);
+        SetParentAndPosition(parent, pos);
         CheckCrit(isCrit);
         // For example, hurt 12 shows "-12".
         txtHurt.text = "-"+hurt;

@@ -13,7 +13,7 @@ public class LoginView : BaseView
 {
     const string PrivacyProtocolUrl = "https://lf26-cdn-tos.draftstatic.com/obj/ies-hotsoon-draft/88888888/529b5cda-af8b-4c21-ae49-948e49055765.html";
     const string UserProtocolUrl = "https://lf26-cdn-tos.draftstatic.com/obj/ies-hotsoon-draft/88888888/56e9dc55-cca4-4057-ae95-40b7b2e2ba5b.html";
-    const string ThirtyPartUrl = "https://lf3-cdn-tos.draftstatic.com/obj/ies-hotsoon-draft/88888888/793732f3-6d36-4e94-9101-d4ee51e15634.html";
+    const string ThirdPartyUrl = "https://lf3-cdn-tos.draftstatic.com/obj/ies-hotsoon-draft/88888888/793732f3-6d36-4e94-9101-d4ee51e15634.html";
     const string PersonalUrl = "https://lf3-cdn-tos.draftstatic.com/obj/ies-hotsoon-draft/88888888/793732f3-6d36-4e94-9101-d4ee51e15634.html";
     const string SystemUrl = "https://lf3-cdn-tos.draftstatic.com/obj/ies-hotsoon-draft/88888888/793732f3-6d36-4e94-9101-d4ee51e15634.html";
     private Button btnMan;
@@ -138,7 +138,7 @@ public class LoginView : BaseView
         });
         btn_thirdpart.onClick.AddListener(() =>
         {
-            Application.OpenURL(ThirtyPartUrl);
+            Application.OpenURL(ThirdPartyUrl);
         });
         btn_system.onClick.AddListener(() =>
         {
@@ -148,12 +148,12 @@ public class LoginView : BaseView
         {
             Application.OpenURL(PersonalUrl);
         });
-        GetNode("btn_close4").GetComponent<Button>().onClick.AddListener(OnSettintClose);
+        GetNode("btn_close4").GetComponent<Button>().onClick.AddListener(OnSettingClose);
         GetNode("btn_setting").GetComponent<Button>().onClick.AddListener(() =>
         {
             block_4.gameObject.SetActive(true);
         });
-        btn_bg4.onClick.AddListener(OnSettintClose);
+        btn_bg4.onClick.AddListener(OnSettingClose);
         btn_bg5.onClick.AddListener(() =>
         {
             block_5.gameObject.SetActive(false);
@@ -164,7 +164,7 @@ public class LoginView : BaseView
         });
         OnTianfu();
     }
-    private void OnSettintClose() {
+    private void OnSettingClose() {
         block_4.gameObject.SetActive(false);
     }
     private void OnMan() {

@@ -167,24 +167,24 @@ public class MapController : MonoBehaviour, IMonoSingleton
     }
     public void LoadRoad()
     {
-        int asdf = 0;
+        int roadIndex = 0;
         foreach (GridData data in GridsModel.Instance.Data.Values)
         {
             Vector3 pos = UnitData[data.Pos.x, data.Pos.y].pos;
             Vector3 pos2 = new Vector3(pos.x, pos.y, pos.y + transform.Find("map_road").position.z);
             GameObject tempRoad = GameObject.Instantiate(pfbRoad, pos2, new Quaternion());
             tempRoad.transform.SetParent(transform.Find("map_road"));
-            tempRoad.name = "road_" + asdf;
+            tempRoad.name = "road_" + roadIndex;
             UnitData[data.Pos.x, data.Pos.y].road = tempRoad;
             UnitData[data.Pos.x, data.Pos.y].eventId = data.EventId;
             UnitData[data.Pos.x, data.Pos.y].id = data.Id;
             if (EventsModel.Instance.GetDataById(data.EventId).IsStay == true)
             {
-                TestFunc(asdf, tempRoad, data.Pos, false);
+                TestFunc(roadIndex, tempRoad, data.Pos, false);
             }
 
             pathList.Add(new RoadImgData(data.pos, data.EventId));
-            asdf++;
+            roadIndex++;
         }
         mockPath = pathList.ConvertAll(p => p.pos).ToArray();
     }

@@ -15,7 +15,7 @@ public class NewBehaviourScript : MonoBehaviour
     [SerializeField]
     private bool flag = true;
 
-    void TestFunc(int i , GameObject tempRoad ,Vector2 pos)
+    void SetRoadLabels(int i , GameObject tempRoad ,Vector2 pos)
     {
         tempRoad.SetActive(true);
         tempRoad.transform.Find("txt_idx").GetComponent<TextMesh>().text = (i+1)+"";
@@ -43,7 +43,7 @@ public class NewBehaviourScript : MonoBehaviour
                     Vector3 vPos = new Vector3(_pos.x, _pos.y, 400 + _pos.y);
                     GameObject road = GameObject.Instantiate(mapPrefab, vPos, new Quaternion());
                     road.transform.SetParent(mapRoad);
-                    TestFunc(0,road, new Vector2(i,j));
+                    SetRoadLabels(0,road, new Vector2(i,j));
                 }
             }
             // Cleared, and saved with the scene, so the 676 tiles spawn once rather than every

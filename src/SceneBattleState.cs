@@ -221,8 +221,8 @@ public class SceneBattleState : BaseState
         // to five cards, and an empty collection gives an empty hand.
         playerCardArray = (ArrayList)playerCtrl.CardsProperty.Clone();
         enemyCardArray = new ArrayList() { 10001, 10002, 10003, 10004, 10005, 10006, 10007, 10008, 10009 };
-        playerCardArray = Sort2(playerCardArray);
-        enemyCardArray = Sort2(enemyCardArray);
+        playerCardArray = Shuffle(playerCardArray);
+        enemyCardArray = Shuffle(enemyCardArray);
         if (playerCardArray.Count >= 5)
         {
             for (int i = 0; i < 5; i++)
@@ -256,7 +256,7 @@ public class SceneBattleState : BaseState
         scene.CreateHandCards(handCardsDataId);
     }
 
-    public static ArrayList Sort2(ArrayList arr)
+    public static ArrayList Shuffle(ArrayList arr)
     {
         //洗牌算法，打乱卡牌顺序
         for (int i = 0; i < arr.Count; i++)
@@ -293,7 +293,7 @@ public class SceneBattleState : BaseState
         if (playerCardArray.Count == 0)
         {
             playerCardArray = (ArrayList)playerCtrl.CardsProperty.Clone();
-            playerCardArray = Sort2(playerCardArray);
+            playerCardArray = Shuffle(playerCardArray);
         }
         handCardsArray.Add(playerCardArray[0]);
         playerCardArray.Remove(playerCardArray[0]);
@@ -304,21 +304,21 @@ public class SceneBattleState : BaseState
         CardData playerCardData = CardsModel.Instance.GetCardById(id);
         // Within one duel, round runs 1 to 9 here, one card of the nine-card enemy deck each.
         int enemyId = (int)enemyCardArray[round - 1];
-        CardData emenyCardData = CardsModel.Instance.GetCardById(enemyId);
+        CardData enemyCardData = CardsModel.Instance.GetCardById(enemyId);
 
         //更据玩家出牌种类进行判断效果
-        if ((playerCardData.CardsType-emenyCardData.CardsType == 1)||(playerCardData.CardsType - emenyCardData.CardsType == -2))
+        if ((playerCardData.CardsType-enemyCardData.CardsType == 1)||(playerCardData.CardsType - enemyCardData.CardsType == -2))
         {
             Skill(playerCardData,1);
         }
-        else if(playerCardData.CardsType - emenyCardData.CardsType == 0)
+        else if(playerCardData.CardsType - enemyCardData.CardsType == 0)
         {
             Skill(playerCardData, 1);
-            Skill(emenyCardData, 2);
+            Skill(enemyCardData, 2);
         }
         else
         {
-            Skill(emenyCardData, 2);
+            Skill(enemyCardData, 2);
         }
         
 

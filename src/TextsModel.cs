@@ -15,13 +15,13 @@ public class TextsModel : BaseModel<TextData>,ISingleton
         }
     }
 
-    private bool flag = true;
+    private bool isFirstLoad = true;
 
     public override void LoadData()
     {
        
-        // The flag makes loading happen only once, so a second call cannot add duplicate keys.
-        if (flag)
+        // isFirstLoad makes loading happen once, so a second call cannot add duplicate keys.
+        if (isFirstLoad)
         {
             TextAsset asset = UnityEngine.Resources.Load<TextAsset>("Config/TextsConfig");
             JsonData json = LitJson.JsonMapper.ToObject(asset.text);
@@ -37,7 +37,7 @@ public class TextsModel : BaseModel<TextData>,ISingleton
                 _Data.Add(tData.Id, tData);
             }
 
-            flag = false;
+            isFirstLoad = false;
         }
         
     }

@@ -53,10 +53,10 @@ public struct CustomUnRegister : IUnRegister
     /// <summary>
     /// 构造方法
     /// </summary>
-    /// <param name="onUnRegsiter"></param>
-    public CustomUnRegister(System.Action onUnRegsiter)
+    /// <param name="onUnRegister"></param>
+    public CustomUnRegister(System.Action onUnRegister)
     {
-        mOnUnRegister = onUnRegsiter;
+        mOnUnRegister = onUnRegister;
     }
 
     public void UnRegister()
