@@ -22,7 +22,7 @@ public class AutoState : BaseState
             view.CreateDialog(id);
             EventData e = EventsModel.Instance.GetDataById(id);
             // Only reward type 5 updates the card display, and it uses the first reward id.
-            if(e.RewardType[0]==5)
+            if(e.RewardType[0]==(int)PropertyType.card)
             {
                 view.UpdateCard(e.Reward[0], true);
             }

@@ -23,7 +23,7 @@ public class Dialog : MonoBehaviour
         rewardTypeStr = GetStr(e.RewardType[0]);
         // A negative amount gets only a space because the number brings its own minus sign, e.g.
         // "■ -3"; a positive amount becomes "■ +3".
-        if (e.RewardType[0] == 5) rewardTypeStr += "-";
+        if (e.RewardType[0] == (int)PropertyType.card) rewardTypeStr += "-";
         else if (e.Reward[0] < 0) rewardTypeStr += " ";
         else rewardTypeStr += " +";
 
@@ -38,7 +38,7 @@ public class Dialog : MonoBehaviour
         {
             Debug.Log("无对话");
             // Only card rewards look up the card name for the tip; other types show the number.
-            if (e.RewardType[0] == 5)
+            if (e.RewardType[0] == (int)PropertyType.card)
                 TypeEventSystem.Global.Send(new EventType.TipsEvent(rewardTypeStr + CardsModel.Instance.GetDataById(e.Reward[0]).Name, e.RewardType[0]));
             else
                 TypeEventSystem.Global.Send(new EventType.TipsEvent(rewardTypeStr + e.Reward[0], e.RewardType[0]));
@@ -51,7 +51,7 @@ public class Dialog : MonoBehaviour
 
         // The reward is applied immediately in both branches, even when DialogOver is still
         // delayed.
-        if (e.RewardType[0] == 5)
+        if (e.RewardType[0] == (int)PropertyType.card)
             CardsModel.Instance.AddCount(e.Reward[0]);
         else
             PlayerController.Instance.PlayerProperty[e.RewardType[0]] += e.Reward[0];

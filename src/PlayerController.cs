@@ -64,12 +64,12 @@ public class PlayerController : ISingleton
     public int GetLife()
     {
         // Life is slot 2 times ten, e.g. 5 gives 50.
-        return playerProperty[2] * 10;
+        return playerProperty[(int)PropertyType.hp] * 10;
     }
 
     public int GetAtk()
     {
-        return playerProperty[1];
+        return playerProperty[(int)PropertyType.atk];
     }
 
    

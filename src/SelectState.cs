@@ -52,7 +52,7 @@ public class SelectState : BaseState
         int[] playerProperty = playerCtrl.PlayerProperty;
 
         //卡牌事件
-        if(selectType == 5)
+        if(selectType == (int)PropertyType.card)
         {
             CardData card = CardsModel.Instance.GetCardById(selectNum);
             if (card.Count > 0)
@@ -78,7 +78,7 @@ public class SelectState : BaseState
             {
 
                 //特殊处理梦游症
-                if(selectType == 3)
+                if(selectType == (int)PropertyType.exp)
                 {
                     playerCtrl.PlayerProperty[selectType] -= selectNum;
                 }
@@ -115,14 +115,14 @@ public class SelectState : BaseState
         Debug.Log("类型" + rewardType + "奖励" + reward);
         // Reward type 5 means reward is a card id: one copy is added to the model and the id is
         // recorded on the player.
-        if(rewardType == 5)
+        if(rewardType == (int)PropertyType.card)
         {
             //可能有奖励卡牌。
             CardsModel.Instance.AddCount(reward);
             playerCtrl.CardsProperty.Add(reward);
             //如果是角色卡
             playerCtrl.SetPlayerSkByCardId(reward);
-        }else if(rewardType == 3)
+        }else if(rewardType == (int)PropertyType.exp)
         {
             playerCtrl.PlayerProperty[rewardType] += reward;
 
@@ -179,13 +179,13 @@ public class SelectState : BaseState
     private string GetTxt(int type,int count)
     {
         StringBuilder str = new StringBuilder();
-        if (type == 5)
+        if (type == (int)PropertyType.card)
         {
             str.Append("-");
             str.Append(CardsModel.Instance.GetDataById(count).Name);
             view.UpdateCard(count,true);
         }
-        else if (type == 3)
+        else if (type == (int)PropertyType.exp)
         {
             if (count > 0)
                 str.Append("+");
@@ -193,16 +193,7 @@ public class SelectState : BaseState
                 str.Append("");
             str.Append(count);
         }
-        else if (type == 4)
-        {
-            if (count > 0)
-                str.Append("+");
-            else
-                str.Append("");
-            str.Append(count);
-
-        }
-        else if (type == 1)
+        else if (type == (int)PropertyType.money)
         {
             if (count > 0)
                 str.Append("+");
@@ -211,7 +202,16 @@ public class SelectState : BaseState
             str.Append(count);
 
         }
-        else if (type == 2)
+        else if (type == (int)PropertyType.atk)
+        {
+            if (count > 0)
+                str.Append("+");
+            else
+                str.Append("");
+            str.Append(count);
+
+        }
+        else if (type == (int)PropertyType.hp)
         {
             if (count > 0)
                 str.Append("+");
