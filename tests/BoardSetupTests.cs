@@ -4,7 +4,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 9 (board set-up) and job 28 (data tables).</summary>
+/// <summary>Board set-up and the data tables.</summary>
 public class BoardSetupTests
 {
     private static void Near(Vector3 want, Vector3 got)
@@ -12,7 +12,6 @@ public class BoardSetupTests
         Assert.True(Vector3.Distance(want, got) < 0.001f, $"want {want}, got {got}");
     }
 
-    // Job 9
     [Fact]
     public void BoardIsLaidAndTheStatsCountUp()
     {
@@ -71,7 +70,6 @@ public class BoardSetupTests
         Play.NoErrors();
     }
 
-    // Job 28
     [Fact]
     public void TablesHandOutCopiesAndRejectUnknownIds()
     {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 13 to 16: select event, scene event, card battle, tap attack.</summary>
+/// <summary>Select event, scene event, card battle, tap attack.</summary>
 public class EventTests
 {
     const string Sel = "Main Camera/Canvas/GameObject/node_select/";
@@ -29,7 +29,6 @@ public class EventTests
         Play.Click(Scn + "node_card/card_1");
     }
 
-    // Job 13
     [Fact]
     public void SelectEventPaysStatAndRewards()
     {
@@ -71,7 +70,6 @@ public class EventTests
         Play.NoErrors();
     }
 
-    // Job 14
     [Fact]
     public void SceneEventPaysStatAndCloses()
     {
@@ -134,7 +132,6 @@ public class EventTests
         Play.NoErrors();
     }
 
-    // Job 15
     [Fact]
     public void CardDuelPaysRpCardPlaysRoundsAndLoserTakesFirstBranch()
     {
@@ -204,7 +201,6 @@ public class EventTests
         Play.NoErrors();
     }
 
-    // Job 16
     [Fact]
     public void TapAttackShowsDamageComboAndHpBarAndWinsAtZeroHp()
     {

@@ -3,10 +3,9 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 18, 29 and 30: bonus cards, dialog bubbles, the edit-mode grid tool.</summary>
+/// <summary>Bonus cards, dialog bubbles, the edit-mode grid tool.</summary>
 public class ExtrasTests
 {
-    // Job 18
     [Fact]
     public void BonusCardRaisesStatsAndPlaysItsClipOnce()
     {
@@ -46,7 +45,6 @@ public class ExtrasTests
         Play.NoErrors();
     }
 
-    // Job 29
     [Fact]
     public void DialogBubblesTypeTheOpeningTextThenFourAlternatingOnes()
     {
@@ -85,7 +83,6 @@ public class ExtrasTests
         Play.NoErrors();
     }
 
-    // Job 30
     [Fact]
     public void GridToolLaysLabelledRoadTilesOnce()
     {

@@ -5,10 +5,9 @@ using QFramework;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 21 to 28: the game's own framework.</summary>
+/// <summary>The game's own framework.</summary>
 public class FrameworkTests
 {
-    // Job 25
     [Fact]
     public void TypeEventsRegisterSendAndUnRegister()
     {
@@ -40,7 +39,6 @@ public class FrameworkTests
         Assert.Equal(1, count);
     }
 
-    // Job 27
     private class Item : IPoolable
     {
         public int resets;
@@ -101,7 +99,6 @@ public class FrameworkTests
         Assert.Equal(14, calls);
         Assert.Equal("EventType.ClickDice", GenericUtil.GetTypeName<EventType.ClickDice>());
     }
-    // Job 21
     [Fact]
     public void DirectorPlaysOneSequenceAtATime()
     {
@@ -124,7 +121,6 @@ public class FrameworkTests
         Assert.Equal("next", log.Last());
     }
 
-    // Job 22
     [Fact]
     public void ScheduleRunsTasksInFixedSteps()
     {
@@ -151,7 +147,6 @@ public class FrameworkTests
         Assert.Equal("nested", log.Last());
     }
 
-    // Job 23
     private class TestFSM : QGameFSM
     {
         protected override Type DefaultState => typeof(Idle);
@@ -198,7 +193,6 @@ public class FrameworkTests
         Assert.Equal(new[] { "idle - LoginView", "bound twice False", "first True False", "moving 3", "idle override LoginView", "bound twice False" }, Idle.Log);
     }
 
-    // Job 24
     [Fact]
     public void SingletonsAreMadeOnceAndFoundAgainAfterAReload()
     {
@@ -239,7 +233,6 @@ public class FrameworkTests
         public Counted counted;
     }
 
-    // Job 26
     private class Receiver : BaseManager
     {
         public List<int> Got = new List<int>();

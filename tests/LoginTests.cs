@@ -4,10 +4,9 @@ using ByteDance.Union;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1 to 8: the login screen.</summary>
+/// <summary>The login screen.</summary>
 public class LoginTests
 {
-    // Job 1
     [Fact]
     public void OpeningLogsInitFailureAndShowsSettings()
     {
@@ -25,7 +24,6 @@ public class LoginTests
         Play.NoErrors();
     }
 
-    // Job 2
     [Fact]
     public void GenderScalesTheChosenOne()
     {
@@ -39,7 +37,6 @@ public class LoginTests
         Play.NoErrors();
     }
 
-    // Job 3
     [Fact]
     public void TenAttributePointsAndReset()
     {
@@ -62,7 +59,6 @@ public class LoginTests
         Play.NoErrors();
     }
 
-    // Job 4
     [Fact]
     public void AtMostThreeTalents()
     {
@@ -79,7 +75,6 @@ public class LoginTests
         Play.NoErrors();
     }
 
-    // Job 5
     [Fact]
     public void SettingAndCheckPanelsOpenAndClose()
     {
@@ -98,7 +93,6 @@ public class LoginTests
         Play.NoErrors();
     }
 
-    // Job 6
     [Fact]
     public void PolicyLinksOpenTheirUrls()
     {
@@ -114,7 +108,6 @@ public class LoginTests
         Play.NoErrors();
     }
 
-    // Job 7
     [Fact]
     public void StartLoadsTheBoardAtTheEndOfTheFrame()
     {
@@ -128,7 +121,6 @@ public class LoginTests
         Play.NoErrors();
     }
 
-    // Job 8
     [Fact]
     public void SdkCallbackReachesTheApiAndSurvivesTheLoad()
     {

@@ -3,10 +3,10 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 10, 11, 12, 17, 19 and 20: roll and walk, GM die, automatic events, path choice, diary, game over.</summary>
+/// <summary>Roll and walk, GM die, automatic events, path choice, diary, game over.</summary>
 public class WalkTests
 {
-    // Jobs 10 and 11: the GM face is rolled, shown, and walked; the fork takes the first branch.
+    // The GM face is rolled, shown, and walked; the fork takes the first branch.
     [Fact]
     public void RollShowsTheFaceAndWalksThatManyCells()
     {
@@ -46,7 +46,7 @@ public class WalkTests
         Play.NoErrors();
     }
 
-    // Job 12: type 4 gives a card (card bar), type 3 a stat; event log line, tip, then idle.
+    // Type 4 gives a card (card bar), type 3 a stat; event log line, tip, then idle.
     [Fact]
     public void AutomaticEventsLogTipRewardAndGoIdle()
     {
@@ -68,7 +68,7 @@ public class WalkTests
         Play.NoErrors();
     }
 
-    // Jobs 10/12: a stay event halts a longer walk and pays once; the walk resumes with the points left.
+    // A stay event halts a longer walk and pays once; the walk resumes with the points left.
     [Fact]
     public void StayEventHaltsTheWalkWhichResumesWithTheRest()
     {
@@ -86,7 +86,7 @@ public class WalkTests
         Play.NoErrors();
     }
 
-    // Job 10: a choice set before the fork sends the walk down the second branch, once.
+    // A choice set before the fork sends the walk down the second branch, once.
     [Fact]
     public void ForkTakesTheSecondBranchWhenChosen()
     {
@@ -114,7 +114,7 @@ public class WalkTests
         finally { start.NextId = next; }
     }
 
-    // Job 17: a PopSelect during the walk opens one arrow per next cell; the arrow picks the cell.
+    // A PopSelect during the walk opens one arrow per next cell; the arrow picks the cell.
     [Fact]
     public void PathChoiceArrowSendsThePlayerToThatCell()
     {
@@ -135,7 +135,6 @@ public class WalkTests
         Play.NoErrors();
     }
 
-    // Job 19
     [Fact]
     public void DiaryOpensAndCloses()
     {
@@ -149,7 +148,7 @@ public class WalkTests
         Play.NoErrors();
     }
 
-    // Job 20: game over, back to login, and a second game from the start (no cell, card or stat left over).
+    // Game over, back to login, and a second game from the start (no cell, card or stat left over).
     [Fact]
     public void GameOverLeadsBackToLoginAndAFreshSecondGame()
     {
